@@ -1,0 +1,10 @@
+using Microsoft.Xna.Framework.Input;
+
+namespace HolidayTrivia
+{
+    public enum ControllerThumbsticks
+    {
+        Left = 0,
+        Right = 1,
+    }
+}
