@@ -85,8 +85,8 @@ namespace HolidayTrivia
             ChooseRandomIdleAnimation(rand);
 
             renderTarget = new RenderTarget2D(HolidayGame.Instance.GraphicsDevice, 320, 512,
-                1, HolidayGame.Instance.GraphicsDevice.PresentationParameters.BackBufferFormat,
-                RenderTargetUsage.DiscardContents);
+                false, HolidayGame.Instance.GraphicsDevice.PresentationParameters.BackBufferFormat,
+                DepthFormat.Depth24, 0, RenderTargetUsage.DiscardContents);
         }
 
         public void Update(GameTime gameTime)
@@ -141,19 +141,19 @@ namespace HolidayTrivia
             }
 
             // Draw into the render target
-            HolidayGame.Instance.GraphicsDevice.SetRenderTarget(0, renderTarget);
+            HolidayGame.Instance.GraphicsDevice.SetRenderTarget(renderTarget);
 
             // Clear the background to completely transparent
-            HolidayGame.Instance.GraphicsDevice.Clear(Color.TransparentWhite);
+            HolidayGame.Instance.GraphicsDevice.Clear(Color.Transparent);
 
             // Draw the avatar
             avatarRenderer.Draw(boneTransforms, avatarAnimations[currentAnimation].Expression);
 
             // Transition back to the screen
-            HolidayGame.Instance.GraphicsDevice.SetRenderTarget(0, null);
+            HolidayGame.Instance.GraphicsDevice.SetRenderTarget(null);
 
             // Convert the render target into a Texture2D
-            avatarTexture = renderTarget.GetTexture();
+            avatarTexture = renderTarget;
 
         }
     }
