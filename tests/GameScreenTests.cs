@@ -45,7 +45,7 @@ namespace HolidayTrivia.Tests
 		}
 
 		[Fact]
-		public void QuestionNobodyAnswersScoresNothingAndTakesNoLateAnswer()
+		public void QuestionsNobodyAnswersScoreNothingTakeNoLateAnswerAndTheRoundStillEnds()
 		{
 			PlayerInfo[] players = TestGame.SetPlayers(0, 0);
 			var screen = new GameScreen();
@@ -54,6 +54,11 @@ namespace HolidayTrivia.Tests
 
 			TestGame.Wait(screen, 10000);
 			TestGame.Update(screen, 0, (PlayerIndex.One, RightButton(screen)));
+			Assert.Equal(Screens.Screens.GameScreen, TestGame.Wait(screen, 3000));
+			for (int question = 2; question <= 10; question++)
+			{
+				Assert.Equal(question < 10 ? Screens.Screens.GameScreen : Screens.Screens.ResultsScreen, TestGame.Wait(screen, 10000 + 3000));
+			}
 
 			Assert.All(players, player => Assert.Equal(0, player.score));
 		}

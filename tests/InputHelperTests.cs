@@ -26,6 +26,9 @@ namespace HolidayTrivia.Tests
 
 			input.CurrGamePadState[1] = up;
 			Assert.True(input.IsButtonReleased(PlayerIndex.Two, Buttons.X));
+
+			input.LastGamePadState[1] = up;
+			Assert.False(input.IsButtonReleased(PlayerIndex.Two, Buttons.X));
 		}
 	}
 }
