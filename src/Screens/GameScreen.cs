@@ -19,7 +19,6 @@ namespace HolidayTrivia.Screens
         const float GAMERTAG_MAX_WIDTH = 90;
 
         static readonly Buttons[] answerButtons = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y };
-        static readonly string[] answerLabels = { "A", "B", "X", "Y" };
         static readonly int[] playerBeginX = { 144, 428, 712, 996 };
 
         float timer = QUESTION_TIMER_LENGTH;
@@ -102,7 +101,7 @@ namespace HolidayTrivia.Screens
                 {
                     answerColor = currentQuestion.IsCorrectAnswer(answerButtons[i]) ? Color.Gold : Color.Gray;
                 }
-                spriteBatch.DrawString(defaultFont, answerLabels[i] + ": " + currentQuestion.answers[i], new Vector2(160, 140 + 50 * i), answerColor);
+                spriteBatch.DrawString(defaultFont, answerButtons[i] + ": " + currentQuestion.answers[i], new Vector2(160, 140 + 50 * i), answerColor);
             }
             if (currentGameState == GameState.QUESTION)
             {
