@@ -41,14 +41,12 @@ namespace HolidayTrivia
 
         public void IncorrectAnswer()
         {
-            score = score;
             if (score < 0) { score = 0; }
             avatar.FailAnimation();
         }
 
         public void NoAnswer()
         {
-            score = score;
             avatar.FailAnimation();
         }
 
