@@ -9,7 +9,7 @@ namespace HolidayTrivia
         public PlayerIndex playerIndex;
         public int score;
         public bool answerSelected;
-        public Microsoft.Xna.Framework.Input.Buttons guessedButton;
+        public Buttons guessedButton;
         public float timeGuessed;
         public SignedInGamer signedInGamer;
         public Avatar avatar;
@@ -20,7 +20,7 @@ namespace HolidayTrivia
             playerIndex = gamer.PlayerIndex;
             ResetScore();
             answerSelected = false;
-            guessedButton = Microsoft.Xna.Framework.Input.Buttons.A;
+            guessedButton = Buttons.A;
             timeGuessed = 0.0f;
 
             signedInGamer = gamer;
