@@ -84,7 +84,7 @@ namespace HolidayTrivia
 		public void Reset()
 		{
 			pos.X = rand.Next(HORIZONTAL_MAX - HORIZONTAL_MIN);
-			pos.Y = HORIZONTAL_MIN;
+			pos.Y = VERTICAL_MIN;
 
 			dir.X = (float)rand.NextDouble() * (HORIZONTAL_SPEED_MAX - HORIZONTAL_SPEED_MIN) + HORIZONTAL_SPEED_MIN;
 			dir.Y = (float)rand.NextDouble() * (VERTICAL_SPEED_MAX - VERTICAL_SPEED_MIN) + VERTICAL_SPEED_MIN;
