@@ -184,7 +184,7 @@ namespace HolidayTrivia
 					indexList.Add(i);
 				}
 
-				Random random = HolidayGame.Instance.random; ;
+				Random random = HolidayGame.Instance.random;
 
 				for (int i = 0; i < questionsTRIAL.Count(); ++i)
 				{
