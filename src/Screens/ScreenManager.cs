@@ -35,8 +35,7 @@ namespace HolidayTrivia.Screens
 
         public void Update(GameTime gameTime)
         {
-            Screens newScreen = currentScreen;
-            newScreen = screens[currentScreen].Update(gameTime);
+            Screens newScreen = screens[currentScreen].Update(gameTime);
 
             if (currentScreen != newScreen)
             {
