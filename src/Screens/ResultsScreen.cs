@@ -53,7 +53,7 @@ namespace HolidayTrivia.Screens
             {
                 tempPlayerInfo.Add(player);
             }
-            tempPlayerInfo.Sort(new Comparison<PlayerInfo>(SortPlayers));
+            tempPlayerInfo.Sort(SortPlayers);
 
             int counter = 1;
             for (int i = 0; i < tempPlayerInfo.Count; i++)
