@@ -45,17 +45,13 @@ namespace HolidayTrivia
             projection = Matrix.CreatePerspectiveFieldOfView(
                 MathHelper.PiOver4, 320.0f / 512.0f, 0.01f, 200.0f);
 
-            float cameraArc = CameraDefaultArc;
-            float cameraRotation = CameraDefaultRotation;
-            float cameraDistance = CameraDefaultDistance;
-
             Matrix viewTranslation = Matrix.CreateLookAt(
-                    new Vector3(worldPos.X, 0, cameraDistance),
+                    new Vector3(worldPos.X, 0, CameraDefaultDistance),
                     new Vector3(0, 1, 0),
                     Vector3.Up);
 
-            view = Matrix.CreateRotationY(MathHelper.ToRadians(cameraRotation)) *
-                Matrix.CreateRotationX(MathHelper.ToRadians(cameraArc)) * viewTranslation;
+            view = Matrix.CreateRotationY(MathHelper.ToRadians(CameraDefaultRotation)) *
+                Matrix.CreateRotationX(MathHelper.ToRadians(CameraDefaultArc)) * viewTranslation;
 
             // Load the player's avatar (if possible)
             if (gamer.Avatar.Height != 0)
