@@ -77,8 +77,7 @@ namespace HolidayTrivia
             avatarAnimations.Add(AvatarAnimationPreset.Stand6, new AvatarAnimation(AvatarAnimationPreset.Stand6));
             avatarAnimations.Add(AvatarAnimationPreset.Stand7, new AvatarAnimation(AvatarAnimationPreset.Stand7));
 
-            Random rand = new Random();
-            ChooseRandomIdleAnimation(rand);
+            ChooseRandomIdleAnimation(new Random());
 
             renderTarget = new RenderTarget2D(HolidayGame.Instance.GraphicsDevice, 320, 512,
                 false, HolidayGame.Instance.GraphicsDevice.PresentationParameters.BackBufferFormat,
@@ -105,8 +104,7 @@ namespace HolidayTrivia
         public void ChooseRandomIdleAnimation(Random rand)
         {
             avatarAnimations[currentAnimation].CurrentPosition = TimeSpan.MinValue;
-            int randomNumber = rand.Next(8);
-            currentAnimation = (AvatarAnimationPreset)randomNumber;
+            currentAnimation = (AvatarAnimationPreset)rand.Next(8);
         }
 
         public void WinAnimation()
